@@ -1,0 +1,1 @@
+<%@ Application Inherits="KendoTest.Web.MvcApplication" Language="C#" %>
