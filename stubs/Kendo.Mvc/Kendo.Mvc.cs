@@ -38,13 +38,14 @@ namespace Kendo.Mvc.UI
             string Value(string key) => bindingContext.ValueProvider.GetValue(key)?.AttemptedValue ?? "";
             int.TryParse(Value("page"), out var page);
             int.TryParse(Value("pageSize"), out var pageSize);
+            var filter = Value("filter");
             return new DataSourceRequest
             {
                 Page = page,
                 PageSize = pageSize,
                 Sorts = Sorts(Value("sort")),
                 Groups = Sorts(Value("group")),
-                Filter = Value("filter") == "" ? (_ => true) : new FilterParser(Value("filter")).Or()
+                Filter = filter == "" ? (_ => true) : new FilterParser(filter).Or()
             };
         }
 
