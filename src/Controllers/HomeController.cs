@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using KendoTest.Web.Models;
@@ -132,7 +133,7 @@ namespace KendoTest.Web.Controllers
                 ExperienceId = 13
             });
 
-            DataSourceResult dataSourceResult = materialResources.ToDataSourceResult(request);
+            DataSourceResult dataSourceResult = materialResources.Where(experience => experience.OccurenceId == id).ToDataSourceResult(request);
             return Json(dataSourceResult);
         }
     }
