@@ -22,9 +22,9 @@ namespace KendoTest.Web.Controllers
         /// </summary>
         public JsonResult Occurence_Read([DataSourceRequest]DataSourceRequest request)
         {
-            IList<Occurence> materialResources = new List<Occurence>();
+            IList<Occurence> occurences = new List<Occurence>();
 
-            materialResources.Add(new Occurence
+            occurences.Add(new Occurence
             {
                 ThePrimaryId = 1,
                 OccurenceId = 1,
@@ -33,7 +33,7 @@ namespace KendoTest.Web.Controllers
                 CreatedOn = DateTime.Now
             });
 
-            materialResources.Add(new Occurence
+            occurences.Add(new Occurence
             {
                 ThePrimaryId = 2,
                 OccurenceId = 2,
@@ -42,7 +42,7 @@ namespace KendoTest.Web.Controllers
                 CreatedOn = DateTime.Now
             });
 
-            materialResources.Add(new Occurence
+            occurences.Add(new Occurence
             {
                 ThePrimaryId = 3,
                 OccurenceId = 3,
@@ -52,7 +52,7 @@ namespace KendoTest.Web.Controllers
             });
 
             // Applies the grid's paging, sorting, filtering and grouping to the in-memory list.
-            DataSourceResult dataSourceResult = materialResources.ToDataSourceResult(request);
+            DataSourceResult dataSourceResult = occurences.ToDataSourceResult(request);
             // Without JsonRequestBehavior.AllowGet, MVC refuses JSON on GET, so the grid must read
             // with POST.
             return Json(dataSourceResult);
@@ -76,25 +76,25 @@ namespace KendoTest.Web.Controllers
         [HttpGet]
         public JsonResult _AutoComplete_Something(long id, string text)
         {
-            IList<Resource> materialResources = new List<Resource>();
+            IList<Resource> resources = new List<Resource>();
 
             // Any non-empty text returns all three suggestions unfiltered; null or empty text
             // returns an empty array.
             if (!string.IsNullOrEmpty(text))
             {
-                materialResources.Add(new Resource
+                resources.Add(new Resource
                 {
                     ResourceId = 1,
                     ResourceText = "Resource One"
                 });
 
-                materialResources.Add(new Resource
+                resources.Add(new Resource
                 {
                     ResourceId = 2,
                     ResourceText = "Resource Two"
                 });
 
-                materialResources.Add(new Resource
+                resources.Add(new Resource
                 {
                     ResourceId = 3,
                     ResourceText = "Resource Three"
@@ -102,7 +102,7 @@ namespace KendoTest.Web.Controllers
             }
 
             // AllowGet is required here because this action answers only GET.
-            return Json(materialResources, JsonRequestBehavior.AllowGet);
+            return Json(resources, JsonRequestBehavior.AllowGet);
         }
 
         /// <summary>
@@ -110,30 +110,30 @@ namespace KendoTest.Web.Controllers
         /// </summary>
         public JsonResult Experiences_Read([DataSourceRequest]DataSourceRequest request, long id)
         {
-            IList<ViewExperience> materialResources = new List<ViewExperience>();
+            IList<ViewExperience> experiences = new List<ViewExperience>();
 
-            materialResources.Add(new ViewExperience
+            experiences.Add(new ViewExperience
             {
                 OccurenceId = 1,
                 ExperienceTitle = "Resource One",
                 ExperienceId = 11
             });
 
-            materialResources.Add(new ViewExperience
+            experiences.Add(new ViewExperience
             {
                 OccurenceId = 2,
                 ExperienceTitle = "Resource Two",
                 ExperienceId = 12
             });
 
-            materialResources.Add(new ViewExperience
+            experiences.Add(new ViewExperience
             {
                 OccurenceId = 3,
                 ExperienceTitle = "Resource Three",
                 ExperienceId = 13
             });
 
-            DataSourceResult dataSourceResult = materialResources.Where(experience => experience.OccurenceId == id).ToDataSourceResult(request);
+            DataSourceResult dataSourceResult = experiences.Where(experience => experience.OccurenceId == id).ToDataSourceResult(request);
             return Json(dataSourceResult);
         }
     }
