@@ -52,10 +52,9 @@ namespace KendoTest.Web.Controllers
             });
 
             // Applies the grid's paging, sorting, filtering and grouping to the in-memory list.
-            DataSourceResult dataSourceResult = occurences.ToDataSourceResult(request);
             // Without JsonRequestBehavior.AllowGet, MVC refuses JSON on GET, so the grid must read
             // with POST.
-            return Json(dataSourceResult);
+            return Json(occurences.ToDataSourceResult(request));
         }
 
         [AcceptVerbs(HttpVerbs.Post)]
@@ -133,8 +132,7 @@ namespace KendoTest.Web.Controllers
                 ExperienceId = 13
             });
 
-            DataSourceResult dataSourceResult = experiences.Where(experience => experience.OccurenceId == id).ToDataSourceResult(request);
-            return Json(dataSourceResult);
+            return Json(experiences.Where(experience => experience.OccurenceId == id).ToDataSourceResult(request));
         }
     }
 }
